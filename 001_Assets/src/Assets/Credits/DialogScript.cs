@@ -1,0 +1,7 @@
+namespace Assets.Credits
+{
+	public class DialogScript
+	{
+		public DialogLine[] Lines { get; set; }
+	}
+}

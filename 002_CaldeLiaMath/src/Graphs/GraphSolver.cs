@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace CaldeLia.Math.Graphs {
+
+    /// <summary>
+    /// A* graph solver
+    /// </summary>
+    public class GraphSolver : IGraphSolver {
+        private delegate double GetDistance<in TItem, in TNodeData>(TItem item, IGraphNode<TNodeData> node);
+
+        /// <summary>
+        /// Computes the shortest path from origin to target
+        /// </summary>
+        public Solution<T> Solve<T>(IGraphNode<T> origin, IGraphNode<T> target, Graph<T> graph) {
+            HashSet<IGraphNode<T>> visiting = new HashSet<IGraphNode<T>>();
+            HashSet<IGraphNode<T>> solved = new HashSet<IGraphNode<T>>();
+            Dictionary<IGraphNode<T>, SolutionNode<T>> path = new Dictionary<IGraphNode<T>, SolutionNode<T>>();
+            solved.Add(origin);
+            visiting.Add(origin);
+            path[origin] = new SolutionNode<T>(origin, 0, null);
+
+            double bestdistance = double.MaxValue;
+
+            while (true) {
+                IGraphNode<T> currentnode = GetNearest(solved, target, DistanceNodeToNode);
+                if (currentnode == null)
+                    break;
+                SolutionNode<T> currentsolution = path[currentnode];
+
+                GraphEdge<T>[] neighbours = graph.GetNeighbours(currentnode);
+
+                // filter neighbours back
+                List<GraphEdge<T>> unexploredneighbours = new List<GraphEdge<T>>();
+                foreach(GraphEdge<T> neighbour in neighbours) {
+                    if(!visiting.Contains(neighbour.Target))
+                        unexploredneighbours.Add(neighbour);
+                    else {
+                        if(currentsolution.Distance + neighbour.Weight < path[neighbour.Target].Distance)
+                            unexploredneighbours.Add(neighbour);
+                    }
+                }
+
+                if (unexploredneighbours.Count == 0) {
+                    solved.Remove(currentnode);
+                    continue;
+                }
+
+                GraphEdge<T> closest = GetNearest(unexploredneighbours, target, DistanceEdgeToNode);
+
+                double nextnodedistance = double.MaxValue;
+                if(path.ContainsKey(closest.Target))
+                    nextnodedistance = path[closest.Target].Distance;
+
+                double distance = currentsolution.Distance + closest.Weight;
+                if (distance >= bestdistance)
+                    break;
+
+                if(distance < nextnodedistance) {
+                    SolutionNode<T> node = new SolutionNode<T>(closest.Target, distance, currentsolution);
+
+                    if (path.ContainsKey(closest.Target)) {
+                        foreach(SolutionNode<T> followingnode in path[closest.Target].Next) {
+                            node.Next.Add(followingnode);
+                            followingnode.Previous = node;
+                        }
+                    }
+
+                    path[closest.Target] = node;
+                    Propagate(node, bestdistance);
+                    currentsolution.Next.Add(node);
+                }
+
+                if(!closest.Target.Equals(target))
+                    solved.Add(closest.Target);
+                else
+                    bestdistance = distance;
+
+                visiting.Add(closest.Target);
+            }
+
+            if(path.Count == 0)
+                return new Solution<T>(false, new T[0]);
+
+            Stack<SolutionNode<T>> nodes = new Stack<SolutionNode<T>>();
+
+            SolutionNode<T> results;
+
+            if(!path.ContainsKey(target)) {
+                results = path.Values.First();
+                double closestdistance = results.Node.EstimateDistance(target.Data);
+                foreach(SolutionNode<T> node in path.Values) {
+                    double distance = node.Node.EstimateDistance(target.Data);
+                    if(distance < closestdistance) {
+                        results = node;
+                        closestdistance = distance;
+                    }
+                }
+            }
+            else
+                results = path[target];
+
+            nodes.Push(results);
+            while(results.Distance > 0) {
+                results = results.Previous;
+                nodes.Push(results);
+            }
+
+            return new Solution<T>(path.ContainsKey(target), nodes.Select(s => s.Node.Data).ToArray());
+        }
+
+        private void Propagate<T>(SolutionNode<T> node, double founddistance) {
+            foreach(SolutionNode<T> followingnode in node.Next) {
+                followingnode.Distance = node.Distance + node.Node.EstimateDistance(followingnode.Node.Data);
+                if(followingnode.Distance >= founddistance)
+                    break;
+                Propagate(followingnode, founddistance);
+            }
+        }
+
+        private double DistanceNodeToNode<T>(IGraphNode<T> origin, IGraphNode<T> target) {
+            return origin.EstimateDistance(target.Data);
+        }
+
+        private double DistanceEdgeToNode<T>(GraphEdge<T> origin, IGraphNode<T> target) {
+            return origin.Target.EstimateDistance(target.Data);
+        }
+
+        private TItem GetNearest<TItem, TNodeData>(IEnumerable<TItem> nodes, IGraphNode<TNodeData> target, GetDistance<TItem, TNodeData> distancemethod) {
+            double closestdistance = double.MaxValue;
+            TItem closestnode = default(TItem);
+            foreach (TItem node in nodes) {
+                double distance = distancemethod(node, target);
+                if(distance < closestdistance) {
+                    closestdistance = distance;
+                    closestnode = node;
+                }
+            }
+            return closestnode;
+        }
+    }
+}

@@ -4,7 +4,6 @@
  * opaque and starts FadeInTeamName. That coroutine waits for the logo sound plus three seconds,
  * fades back to black and loads TitleMenu.
  */
-using CaldeLia.Unity.Events;
 using System.Collections;
 using TMPro;
 using UnityEngine;

@@ -9,6 +9,7 @@ using CaldeLia.Core.Collections;
 using CaldeLia.Core.ComponentModel;
 using CaldeLia.Core.Logs;
 using CaldeLia.Core.Random;
+using CaldeLia.Core.Random.RNG;
 using CaldeLia.Math;
 using TMPro;
 using UnityEngine;
@@ -122,7 +123,7 @@ namespace Assets.Board
 				for(int i = 0; i < tile.MinimumOccurence; i++)
 					pool.Add(tile);
 			while(pool.Count < digs)
-				pool.Add(TilePool.Where(t => pool.Count(e => e.Type == t.Type) < t.MaximumOccurence).RandomItem(t => t.Rate,RNG.XORShift64));
+				pool.Add(TilePool.Where(t => pool.Count(e => e.Type == t.Type) < t.MaximumOccurence).RandomItem(t => t.Rate,XORShift64.Instance));
 
 			int itemid = 0;
 
@@ -131,7 +132,7 @@ namespace Assets.Board
 			{
 			       int x = pos.X;
 			       int y = pos.Y;
-				int randomindex = RNG.XORShift64.NextInt(pool.Count);
+				int randomindex = XORShift64.NextInt(pool.Count);
 				BoardTile tile = Instantiate(pool[randomindex]);
 				if(tile.Type == BoardType.Ruins)
 				{
@@ -153,7 +154,7 @@ namespace Assets.Board
 				if(PlayerTiles[(int)type]==null)
 					continue;
 
-				int index = RNG.XORShift64.NextInt(startpositions.Count);
+				int index = XORShift64.NextInt(startpositions.Count);
 				BoardTile start = startpositions[index];
 				Player player = Instantiate(PlayerTiles[(int)type]);
 				player.transform.position = new Vector3(0, -0.3f, 0.2f);
@@ -181,7 +182,7 @@ namespace Assets.Board
 			for(int i = 0; i < floodtraps; i++)
 				keys.Enqueue(ItemType.FloodTrap);
 
-			foreach(BoardTile tile in Tiles.Where(t=>t.Type!=BoardType.Camp && t.Type!=BoardType.Ruins).Shuffle(RNG.XORShift64))
+			foreach(BoardTile tile in Tiles.Where(t=>t.Type!=BoardType.Camp && t.Type!=BoardType.Ruins).Shuffle(XORShift64.Instance))
 			{
 				tile.Item = keys.Dequeue();
 				if(keys.Count==0)
@@ -502,7 +503,7 @@ namespace Assets.Board
 			List<BoardTile> tiles = new List<BoardTile>(Tiles.Where(t => t.FloodLevel < 3 && t.FloodChance > 0.0 || IsImportant(t)));
 			for(int i = 0; i < 3*FloodLevel; i++)
 			{
-				BoardTile tile = tiles.RandomItem(t => (3 - t.FloodLevel)*t.FloodChance,RNG.XORShift64);
+				BoardTile tile = tiles.RandomItem(t => (3 - t.FloodLevel)*t.FloodChance,XORShift64.Instance);
 				if(tile != null)
 				{
 					if(tile.FloodLevel == 2 && IsImportant(tile))

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using CaldeLia.Core.ComponentModel;
+using CaldeLia.Core.Random;
 using CaldeLia.Core.Random.RNG;
 using CaldeLia.Math;
 

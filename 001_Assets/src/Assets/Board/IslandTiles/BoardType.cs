@@ -1,0 +1,14 @@
+namespace Assets.Board.IslandTiles
+{
+	public enum BoardType
+	{
+		Forest,
+		Cave,
+		Desert,
+		Green,
+		Lake,
+		Mountains,
+		Ruins,
+		Camp
+	}
+}

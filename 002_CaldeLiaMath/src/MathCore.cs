@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using CaldeLia.Core.ComponentModel;
 using CaldeLia.Math.Data;

@@ -1,4 +1,3 @@
-using UnityEngine;
 
 namespace CaldeLia.Math {
 	public static class ValueCompressor {

@@ -8,7 +8,7 @@ namespace CaldeLia.Math.Graphs {
     /// A* graph solver
     /// </summary>
     public class GraphSolver : IGraphSolver {
-        private delegate double GetDistance<in TItem, in TNodeData>(TItem item, IGraphNode<TNodeData> node);
+        private delegate double GetDistance<in TItem, TNodeData>(TItem item, IGraphNode<TNodeData> node);
 
         /// <summary>
         /// Computes the shortest path from origin to target

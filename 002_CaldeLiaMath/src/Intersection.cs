@@ -80,7 +80,7 @@ namespace CaldeLia.Math {
 				return false;
 
 			float v = (dot01 * dot02 - dot00 * dot12) * denom;
-			if(v < 0 || v > 1)
+			if(v < 0 || u + v > 1)
 				return false;
 
 			return true;
@@ -131,7 +131,7 @@ namespace CaldeLia.Math {
 				return false;
 
 			float v = (dot01 * dot02 - dot00 * dot12) * denom;
-			if(v < 0 || v > 1)
+			if(v < 0 || u + v > 1)
 				return false;
 
 			return true;

@@ -314,7 +314,7 @@ namespace CaldeLia.Math {
 				highbit >>= 1;
 				highbit |= long.MinValue;
 			}
-			return (value << (steps & 63)) | ((value & highbit) >> (steps & 63));
+			return (value << (steps & 63)) | ((value & highbit) >>> (64 - steps & 63));
 		}
 
 		/// <summary>
@@ -329,7 +329,7 @@ namespace CaldeLia.Math {
 				lowbit <<= 1;
 				lowbit |= 1;
 			}
-			return (value >> (steps & 63)) | ((value & lowbit) << (steps & 63));
+			return (value >>> (steps & 63)) | ((value & lowbit) << (64 - steps & 63));
 		}
 
 		/// <summary>
@@ -351,7 +351,7 @@ namespace CaldeLia.Math {
 		/// <param name="max">value to round to nearest integer</param>
 		/// <returns>nearest integer value</returns>
 		public static float Round(float max) {
-			float fraction = max % 1;
+			float fraction = AbsoluteModulo(max, 1);
 			if(fraction < 0.5f)
 				return max - fraction;
 			return max + (1 - fraction);

@@ -145,8 +145,10 @@ namespace CaldeLia.Math.Geometry {
             for (int i = 0; i < geometry.Coordinates.Length; i += 3) {
                 calc.MultiplyVector3(matrix.Values, 0, geometry.Coordinates, i);
             }
+            float[] withouttranslation = (float[])matrix.Values.Clone();
+            withouttranslation[12] = withouttranslation[13] = withouttranslation[14] = 0;
             for (int i = 0; i < geometry.Normals.Length; i += 3) {
-                calc.MultiplyVector3(matrix.Values, 0, geometry.Normals, i);
+                calc.MultiplyVector3(withouttranslation, 0, geometry.Normals, i);
             }
             return geometry;
         }

@@ -4,7 +4,7 @@ namespace CaldeLia.Math.Geometry {
     /// Used to modify parameters when building geometric shapes
     /// </summary>
     public class ShapeModifier {
-        public ShapeModifier() { }
+        public ShapeModifier() : this(0, 0, 0) { }
 
         public ShapeModifier(float translationX, float translationY, float translationZ, Direction3 filter = Direction3.All, bool inverted = false) {
             Filter = filter;

@@ -177,6 +177,7 @@ namespace CaldeLia.Math.Trees {
             foreach(TItem item in node.Items) {
                 TNode lnode = GetLeaf(node, locationprovider.Invoke(item));
                 lnode.AddItem(item);
+                ItemChangingNode(item, lnode);
                 OnNodeChanged(lnode);
 
                 if(!lnode.split && lnode.ItemCount > threshold)

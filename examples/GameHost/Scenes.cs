@@ -141,6 +141,8 @@ namespace GameHost
 			camera.transform.rotation = Quaternion.Euler(53, 0, 0);
 			PostProcessingBehaviour post = camera.gameObject.AddComponent<PostProcessingBehaviour>();
 			post.profile = new PostProcessingProfile();
+			post.profile.antialiasing.enabled = true;
+			post.profile.ambientOcclusion.enabled = true;
 			QualityChanger quality = new GameObject("Quality").AddComponent<QualityChanger>();
 			quality.PostProcessing = post;
 			quality.Water = new GameObject("Water").AddComponent<Water>();

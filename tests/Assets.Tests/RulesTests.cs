@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Board;
+using Assets.Board.IslandTiles;
 using Assets.Title;
 using Assets.UI.Inventory;
 using CaldeLia.Math;
@@ -62,6 +63,17 @@ namespace Assets.Tests
 			player.RemoveItem(ItemType.Crystal1);
 			Assert.Equal(0, player.CountItem(ItemType.Crystal1));
 			Assert.Equal(new[] { ItemType.Crystal2, ItemType.Artifact1 }, player.Inventory);
+		}
+
+		[Fact]
+		public void TileSettlesAtTheFloodLevelSetWhileItStillSinks()
+		{
+			BoardTile tile = new GameObject("Tile").AddComponent<BoardTile>();
+			tile.FloodLevel = 2;
+			Run("wait 0.2");
+			tile.FloodLevel = 0;
+			Run("wait 2");
+			Assert.Equal(0f, tile.transform.position.y);
 		}
 
 		[Fact]

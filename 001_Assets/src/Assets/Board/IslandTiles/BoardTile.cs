@@ -40,10 +40,10 @@ namespace Assets.Board.IslandTiles
 					return;
 
 				floodLevel = value;
+				targetheight = GetFloodLevel();
 				if (!isanimating)
 				{
 					isanimating = true;
-					targetheight = GetFloodLevel();
 					StartCoroutine(AnimateHeight());
 				}
 			}

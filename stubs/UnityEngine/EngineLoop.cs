@@ -311,6 +311,13 @@ namespace UnityEngine
 				if (!more)
 				{
 					stack.Pop();
+					// whatever is yielded, the routine that yielded it comes back on a later frame
+					if (stack.Count > 0)
+					{
+						frame = Time.frameCount;
+						kind = NextFrame;
+						return;
+					}
 					continue;
 				}
 				object y = e.Current;

@@ -177,6 +177,9 @@ namespace Assets.Tests
 			Release(ActionType.Special);
 			Assert.All(Neighbours(here).Append(here), t => Assert.Equal(-1, t.FloodLevel));
 			Assert.Equal(0, engineer.ActionPoints);
+			// its turn is over: the next free player acts
+			Assert.NotEqual(engineer, island.SelectedPlayer);
+			Assert.Equal("0", island.AvatarSlots[(int)PlayerType.Engineer].ActionPoints.text);
 		}
 
 		[Fact]

@@ -12,8 +12,10 @@ using System.Text;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.PostProcessing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using UnityStandardAssets.Water;
 
 namespace GameHost
 {
@@ -162,7 +164,7 @@ namespace GameHost
 
 		/// <summary>
 		/// active objects whose path contains the filter: path, world and screen position, text,
-		/// sprite, material and colour
+		/// sprite, material, playing clip, effects and colour
 		/// </summary>
 		public static string Show(string filter)
 		{
@@ -185,7 +187,20 @@ namespace GameHost
 					text.Append(" sprite ").Append(sprite.sprite.name);
 				MeshRenderer renderer = o.GetComponent<MeshRenderer>();
 				if(renderer != null && renderer.material != null)
+				{
 					text.Append(" material ").Append(renderer.material.name);
+					foreach(string property in renderer.material.Floats)
+						text.Append(' ').Append(property);
+				}
+				AudioSource audio = o.GetComponent<AudioSource>();
+				if(audio != null && audio.isPlaying)
+					text.Append(" playing ").Append(audio.clip.name).Append(string.Format(CultureInfo.InvariantCulture, " at {0:F2}s volume {1:F2}", audio.time, audio.volume));
+				PostProcessingBehaviour post = o.GetComponent<PostProcessingBehaviour>();
+				if(post != null && post.profile != null)
+					text.Append(" antialiasing ").Append(post.profile.antialiasing.enabled).Append(" ambient occlusion ").Append(post.profile.ambientOcclusion.enabled);
+				Water water = o.GetComponent<Water>();
+				if(water != null)
+					text.Append(" water ").Append(water.waterMode);
 				Graphic graphic = o.GetComponent<Graphic>();
 				if(graphic != null)
 					text.Append(" color ").Append(graphic.color);

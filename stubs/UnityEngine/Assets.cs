@@ -1,6 +1,7 @@
 // Stand-in for the game engine: renderers, materials, shaders, sprites, text and audio placeholders.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -39,6 +40,16 @@ namespace UnityEngine
 		public void SetFloat(int nameID, float value) => floats[nameID] = value;
 
 		public float GetFloat(int nameID) => floats.TryGetValue(nameID, out float v) ? v : 0;
+
+		/// <summary>Host API: the float properties set, as "name=value".</summary>
+		public IEnumerable<string> Floats
+		{
+			get
+			{
+				foreach (KeyValuePair<int, float> f in floats)
+					yield return Shader.PropertyName(f.Key) + "=" + f.Value.ToString("F3", System.Globalization.CultureInfo.InvariantCulture);
+			}
+		}
 	}
 
 	/// <summary>Find returns only shaders the host registered.</summary>
@@ -64,6 +75,12 @@ namespace UnityEngine
 		{
 			lock (shaders)
 				return shaders.TryGetValue(name, out Shader s) ? s : null;
+		}
+
+		internal static string PropertyName(int id)
+		{
+			lock (ids)
+				return ids.FirstOrDefault(p => p.Value == id).Key;
 		}
 
 		/// <summary>The same id for the same name, for the whole run.</summary>

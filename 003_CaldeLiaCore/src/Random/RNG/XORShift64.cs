@@ -44,33 +44,11 @@ namespace CaldeLia.Core.Random.RNG {
 			return state;
 		}
 
+		/// <summary>
+		/// number in [0,1) that every other member of System.Random is drawn from
+		/// </summary>
 		protected override double Sample() {
 			return (NextULong() >> 11) * ToUnit;
-		}
-
-		public override double NextDouble() {
-			return Sample();
-		}
-
-		public override int Next() {
-			return (int)(NextULong() >> 33);
-		}
-
-		public override int Next(int maxValue) {
-			if(maxValue < 0)
-				throw new ArgumentOutOfRangeException(nameof(maxValue));
-			return (int)(Sample() * maxValue);
-		}
-
-		public override int Next(int minValue, int maxValue) {
-			if(minValue > maxValue)
-				throw new ArgumentOutOfRangeException(nameof(minValue));
-			return minValue + (int)(Sample() * ((long)maxValue - minValue));
-		}
-
-		public override void NextBytes(byte[] buffer) {
-			for(int i = 0; i < buffer.Length; ++i)
-				buffer[i] = (byte)(NextULong() >> 56);
 		}
 	}
 }

@@ -155,6 +155,10 @@ namespace CaldeLia.Math.Tests {
 			Assert.False(Triangulator.IsClockwise(lshape3, eye));
 			Assert.True(Triangulator.IsClockwise(lshape3.Reverse(), eye));
 			Assert.True(Triangulator.IsClockwise(lshape3, new Vector3f(0, 0, -1)));
+			// only the corners at the first and the last vertex turn the dart counterclockwise
+			Vector2f[] dart = {new Vector2f(0, 0), new Vector2f(10, 1), new Vector2f(20, 0), new Vector2f(10, 2)};
+			Assert.False(Triangulator.IsClockwise(dart));
+			Assert.False(Triangulator.IsClockwise(dart.Select(v => new Vector3f(v.X, v.Y, 0)), eye));
 		}
 
 		[Fact]
@@ -174,6 +178,19 @@ namespace CaldeLia.Math.Tests {
 			Assert.All(triangles, t => Assert.Equal(5, t.A.Y));
 			Assert.Equal(12, triangles.Sum(t => Area(new Vector2f(t.A.X, t.A.Z), new Vector2f(t.B.X, t.B.Z), new Vector2f(t.C.X, t.C.Z))));
 			Assert.Empty(Triangulator.Triangulate(new[] {new Vector3f(0, 0, 0), new Vector3f(1, 1, 1)}, new Vector3f(0, 0, 1)));
+		}
+
+		[Fact]
+		public void TriangulatesSmallPolygonsAndSkipsCollinearCorners() {
+			// a small square whose first corner, at (0.25,0), is collinear and makes no triangle
+			Vector2f[] square = {new Vector2f(0.25f, 0), new Vector2f(0.5f, 0), new Vector2f(0.5f, 0.5f), new Vector2f(0, 0.5f), new Vector2f(0, 0)};
+			List<Triangle2> triangles = Triangulator.Triangulate(square);
+			Assert.Equal(3, triangles.Count);
+			Assert.All(triangles, t => Assert.True(Area(t.A, t.B, t.C) > 0));
+			Assert.Equal(0.25f, triangles.Sum(t => Area(t.A, t.B, t.C)));
+			List<Triangle3> triangles3 = Triangulator.Triangulate(square.Select(v => new Vector3f(v.X, v.Y, 0)), new Vector3f(0, 0, 1));
+			Assert.Equal(3, triangles3.Count);
+			Assert.Equal(0.25f, triangles3.Sum(t => Area(new Vector2f(t.A.X, t.A.Y), new Vector2f(t.B.X, t.B.Y), new Vector2f(t.C.X, t.C.Y))));
 		}
 
 		[Theory]

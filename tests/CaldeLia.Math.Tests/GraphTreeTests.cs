@@ -55,6 +55,45 @@ namespace CaldeLia.Math.Tests {
 		}
 
 		[Fact]
+		public void FindsTheShortestPathPastEdgesThatLookNearer() {
+			// a dead end after the first road found to the target, and a branch after it
+			Place s = new Place(0, 0), a = new Place(9, 0), t = new Place(10, 0), b = new Place(5, 5), d = new Place(9.5f, 0);
+			Graph<Vector2f> graph = new Graph<Vector2f>(new[] {
+				new Road(s, a, 20), new Road(a, t, 1), new Road(s, b, 7.08), new Road(b, t, 7.08), new Road(a, d, 1)
+			});
+			Assert.Equal(new[] {s.Data, b.Data, t.Data}, new GraphSolver().Solve(s, t, graph).Nodes);
+
+			// a shorter road to y is found after y's following node t was reached
+			Place p = new Place(5, 0), x = new Place(6, 0), y = new Place(8, 0), q = new Place(3, 2), w = new Place(4, -5);
+			graph = new Graph<Vector2f>(new[] {
+				new Road(s, p, 10), new Road(p, x, 1), new Road(x, y, 10), new Road(y, t, 2),
+				new Road(s, q, 3.606), new Road(q, x, 3.606), new Road(s, w, 6.41), new Road(w, y, 6.41)
+			});
+			Assert.Equal(new[] {s.Data, w.Data, y.Data, t.Data}, new GraphSolver().Solve(s, t, graph).Nodes);
+
+			// roads both ways, each as long as the straight line
+			Place[] places = {
+				new Place(7.15f, 4.29f), new Place(8.37f, 8.15f), new Place(2.85f, 3.51f), new Place(5.19f, 0.69f),
+				new Place(0.31f, 4.08f), new Place(4.43f, 2.19f), new Place(9.51f, 4.06f), new Place(4.17f, 6.86f)
+			};
+			List<Road> roads = new List<Road>();
+			foreach((int from, int to) in new[] {(0, 2), (0, 3), (0, 4), (1, 3), (3, 4), (3, 5), (3, 6), (4, 7), (5, 7)}) {
+				roads.Add(new Road(places[from], places[to], places[from].EstimateDistance(places[to].Data)));
+				roads.Add(new Road(places[to], places[from], places[from].EstimateDistance(places[to].Data)));
+			}
+			Assert.Equal(new[] {0, 3, 5, 7}.Select(i => places[i].Data), new GraphSolver().Solve(places[0], places[7], new Graph<Vector2f>(roads)).Nodes);
+		}
+
+		[Fact]
+		public void RemovedNodeLeavesNoRoadsToIt() {
+			Graph<Vector2f> graph = new Graph<Vector2f>(map.Edges);
+			graph.RemoveNode(forest);
+			Assert.DoesNotContain(forest, graph.Nodes);
+			Assert.Equal(new[] {mill}, graph.GetNeighbours(harbour).Select(e => e.Target));
+			Assert.DoesNotContain(graph.Edges, e => e.Target == forest);
+		}
+
+		[Fact]
 		public void BuildsTreeFromGrid() {
 			BinaryTreeNode<int> root = BinaryTreeNode<int>.BuildTreeFromGrid(Enumerable.Range(0, 6).ToArray(), 3, 2);
 			Assert.Equal((1f, 0.5f, 3f, 2f), (root.X, root.Y, root.Width, root.Height));

@@ -1,8 +1,8 @@
 /*
  * Tests polygon winding and splits polygons into triangles by ear clipping, in 3D against a
  * viewing direction eye and in 2D in the plane. Winding tests slide a three-vertex window along
- * the sequence and sum a signed turn at each corner; the sequence is not closed, so the corners at
- * the first and last vertex are never counted. Triangulation repeatedly finds a convex corner
+ * the sequence and sum a signed turn at each corner; the window wraps around the end, so the
+ * corners at the first and last vertex are counted too. Triangulation repeatedly finds a convex corner
  * whose triangle holds no other vertex, emits that triangle and removes the corner vertex,
  * stopping when three vertices remain or a full pass finds no ear.
  */
@@ -20,7 +20,10 @@ namespace CaldeLia.Math.Geometry {
     public static bool IsClockwise(IEnumerable<Vector3f> vertices,Vector3f eye) {
       Queue<Vector3f> buffer=new Queue<Vector3f>();
       float area=0;
-      foreach(Vector3f vertex in vertices) {
+      List<Vector3f> closed=new List<Vector3f>(vertices);
+      if(closed.Count>2)
+        closed.AddRange(closed.GetRange(0,2));
+      foreach(Vector3f vertex in closed) {
         buffer.Enqueue(vertex);
         if(buffer.Count>=3) {
           // Keeps the window at the last three vertices; with fewer than three vertices nothing is
@@ -47,7 +50,10 @@ namespace CaldeLia.Math.Geometry {
     public static bool IsClockwise(IEnumerable<Vector2f> vertices) {
       Queue<Vector2f> buffer=new Queue<Vector2f>();
       float area=0;
-      foreach(Vector2f vertex in vertices) {
+      List<Vector2f> closed=new List<Vector2f>(vertices);
+      if(closed.Count>2)
+        closed.AddRange(closed.GetRange(0,2));
+      foreach(Vector2f vertex in closed) {
         buffer.Enqueue(vertex);
         if(buffer.Count>=3) {
           if(buffer.Count>3)
@@ -84,11 +90,9 @@ namespace CaldeLia.Math.Geometry {
           Vector3f edge1=vertex2-vertex1;
           Vector3f edge2=vertex3-vertex2;
           Vector3f cross=Vector3f.Cross(edge1,edge2);
-          // Rejects corners whose squared cross length is below 0.9999 in absolute units, and
-          // reflex corners facing away from eye. For example, edges (1,0,0) and (0,0.5,0) give
-          // cross (0,0,0.5) with squared length 0.25, so that corner is skipped even though it is
-          // convex.
-          if(cross.MagnitudeSquare<0.9999f || Vector3f.Dot(cross,eye)<0)
+          // Rejects degenerate corners, whose edges are collinear or empty (the sine of the angle
+          // between them below 1e-4), and reflex corners facing away from eye.
+          if(cross.MagnitudeSquare<=1e-8f*edge1.MagnitudeSquare*edge2.MagnitudeSquare || Vector3f.Dot(cross,eye)<0)
             continue;
           Triangle3 triangle=new Triangle3(vertex1,vertex2,vertex3);
           bool overlaps=false;
@@ -133,7 +137,7 @@ namespace CaldeLia.Math.Geometry {
           Vector2f cross=Vector2f.Cross(edge1,edge2);
           // Vector2f.Cross serves only the degeneracy threshold, while convexity uses the scalar
           // cross product and rejects corners that turn clockwise.
-          if(cross.MagnitudeSquare<0.9999f || edge1.X*edge2.Y-edge1.Y*edge2.X<0)
+          if(cross.MagnitudeSquare<=1e-8f*edge1.MagnitudeSquare*edge2.MagnitudeSquare || edge1.X*edge2.Y-edge1.Y*edge2.X<0)
             continue;
           Triangle2 triangle=new Triangle2(vertex1,vertex2,vertex3);
           bool overlaps=false;

@@ -27,6 +27,8 @@ namespace CaldeLia.Math.Graphs {
 
         public void RemoveNode(IGraphNode<T> node) {
             edgelookup.Remove(node);
+            foreach (List<GraphEdge<T>> edgelist in edgelookup.Values)
+                edgelist.RemoveAll(e => e.Target.Equals(node));
             edges.RemoveWhere(e => e.Source.Equals(node) || e.Target.Equals(node));
             nodes.Remove(node);
         }

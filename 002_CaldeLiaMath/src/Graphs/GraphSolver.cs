@@ -34,6 +34,9 @@ namespace CaldeLia.Math.Graphs {
                 // filter neighbours back
                 List<GraphEdge<T>> unexploredneighbours = new List<GraphEdge<T>>();
                 foreach(GraphEdge<T> neighbour in neighbours) {
+                    // an edge that can't beat the best path found so far is passed over
+                    if(currentsolution.Distance + neighbour.Weight >= bestdistance)
+                        continue;
                     if(!visiting.Contains(neighbour.Target))
                         unexploredneighbours.Add(neighbour);
                     else {
@@ -54,13 +57,12 @@ namespace CaldeLia.Math.Graphs {
                     nextnodedistance = path[closest.Target].Distance;
 
                 double distance = currentsolution.Distance + closest.Weight;
-                if (distance >= bestdistance)
-                    break;
 
                 if(distance < nextnodedistance) {
                     SolutionNode<T> node = new SolutionNode<T>(closest.Target, distance, currentsolution);
 
                     if (path.ContainsKey(closest.Target)) {
+                        path[closest.Target].Previous.Next.Remove(path[closest.Target]);
                         foreach(SolutionNode<T> followingnode in path[closest.Target].Next) {
                             node.Next.Add(followingnode);
                             followingnode.Previous = node;
@@ -68,7 +70,7 @@ namespace CaldeLia.Math.Graphs {
                     }
 
                     path[closest.Target] = node;
-                    Propagate(node, bestdistance);
+                    Propagate(node, nextnodedistance - distance, solved);
                     currentsolution.Next.Add(node);
                 }
 
@@ -110,12 +112,12 @@ namespace CaldeLia.Math.Graphs {
             return new Solution<T>(path.ContainsKey(target), nodes.Select(s => s.Node.Data).ToArray());
         }
 
-        private void Propagate<T>(SolutionNode<T> node, double founddistance) {
+        private void Propagate<T>(SolutionNode<T> node, double reduction, HashSet<IGraphNode<T>> solved) {
             foreach(SolutionNode<T> followingnode in node.Next) {
-                followingnode.Distance = node.Distance + node.Node.EstimateDistance(followingnode.Node.Data);
-                if(followingnode.Distance >= founddistance)
-                    break;
-                Propagate(followingnode, founddistance);
+                // the following nodes come nearer by as much, and their edges are looked at again
+                followingnode.Distance -= reduction;
+                solved.Add(followingnode.Node);
+                Propagate(followingnode, reduction, solved);
             }
         }
 

@@ -100,6 +100,7 @@ namespace GameHost
 			starter.Script = Script("CreditsDialogue.json");
 			starter.StartTime = 1;
 			dialogue.gameObject.AddComponent<CreditsLogic>().Dialog = dialogue;
+			new GameObject("SceneChangeOnClick").AddComponent<SceneChangeOnClick>().Scene = "TitleMenu";
 		}
 
 		static void Ending()
@@ -261,7 +262,7 @@ namespace GameHost
 			arc.Island = island;
 			arc.Canvas = canvas.GetComponent<Canvas>();
 			arc.MainAction = ArcSegment(arc.transform, ActionType.Move, 0, 0);
-			arc.SideActions = new[] { ArcSegment(arc.transform, ActionType.RaiseTile, 0, 90), ArcSegment(arc.transform, ActionType.Loot, 78, -45), ArcSegment(arc.transform, ActionType.Special, -78, -45) };
+			arc.SideActions = new[] { ArcSegment(arc.transform, ActionType.RaiseTile, 78, 45), ArcSegment(arc.transform, ActionType.Loot, 0, -90), ArcSegment(arc.transform, ActionType.Special, -78, 45) };
 			arc.gameObject.SetActive(false);
 			return arc;
 		}

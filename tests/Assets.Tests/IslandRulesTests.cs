@@ -87,6 +87,24 @@ namespace Assets.Tests
 		}
 
 		[Fact]
+		public void APlayerDrownedInItsTurnStopsAndTheNextOneActs()
+		{
+			Start();
+			Player drowning = island.Players.First(p => p.Type != PlayerType.Diver && Neighbours(TileOf(p)).Any(Free));
+			Select(drowning.Type);
+			BoardTile deep = Neighbours(TileOf(drowning)).First(Free);
+			deep.Item = ItemType.Looted;
+			deep.FloodLevel = 3;
+			drowning.Health = 1;
+			Click(deep);
+			Assert.Equal((deep, 2), (TileOf(drowning), drowning.ActionPoints));
+			Player next = island.SelectedPlayer;
+			Assert.True(next != drowning && next.Health > 0 && next.ActionPoints > 0);
+			// its avatar shows no health below zero
+			Assert.Equal("0", island.AvatarSlots[(int)drowning.Type].Health.text);
+		}
+
+		[Fact]
 		public void RuinsOpenWithFourCrystalsAndAllArtifactsPointToTheCamp()
 		{
 			Start();
@@ -105,11 +123,17 @@ namespace Assets.Tests
 			Assert.Equal((island.CrystalImages[(int)crystal], true), (hint.Image.sprite, hint.Image.gameObject.activeSelf));
 			Assert.Equal("These ruins are locked. You need to find 4 crystals to unlock them.", hint.Text.text);
 			Assert.Equal((crystal, 3), (ruins.Item, pilot.CountItem(crystal)));
+			ruins.FloodLevel = 1;
+			island.InformationUI.ShowFloodWarning(ruins);
+			FloodWarning warning = All<FloodWarning>().Single(h => h.Tile == ruins);
+			Run("wait 0.1");
+			Assert.True(warning.Image.gameObject.activeSelf);
 			pilot.AddItem(crystal);
 			pilot.ActionPoints = 3;
 			Select(PlayerType.Pilot);
 			Assert.Equal((ItemType.Looted, 0, 1), (ruins.Item, pilot.CountItem(crystal), pilot.CountItem(crystal + 5)));
-			Assert.False(hint.Image.gameObject.activeSelf);
+			// looted ruins no longer matter: neither hint shows
+			Assert.False(hint.Image.gameObject.activeSelf || warning.Image.gameObject.activeSelf);
 			CampInformation camp = All<CampInformation>().Single();
 			Assert.Equal(BoardType.Camp, camp.Tile.Type);
 			Assert.Equal(("You found all the artifacts and can leave the island now.", true), (camp.Text.text, camp.Text.gameObject.activeSelf));

@@ -95,10 +95,9 @@ namespace Assets.Tests
 			Assert.True(dialogue.Talking);
 			Run("wait 0.3");
 			Assert.Equal("-|-|-", shown());
-			// after the pause "There" shows in box 1 and "End" follows without waiting 5 seconds
+			// after the pause "There" shows in box 1, and "End" follows beside it without waiting 5 seconds
 			Run("wait 0.5");
-			Assert.Equal("-|-|Box2:End", shown());
-			Assert.Equal("There", dialogue.Boxes[1].Text);
+			Assert.Equal("-|Box1:There|Box2:End", shown());
 			Run("wait 1");
 			Assert.Equal("-|-|-", shown());
 			Assert.False(dialogue.Talking);

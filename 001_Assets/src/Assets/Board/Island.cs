@@ -375,7 +375,7 @@ namespace Assets.Board
 			else
 				Help.gameObject.SetActive(false);
 
-			if(player.ActionPoints > 0)
+			if(player.ActionPoints > 0 && player.Health > 0)
 				SelectTiles();
 			else
 				SelectFreePlayer();

@@ -57,6 +57,9 @@ namespace Assets.Title
                     }
                     lines.Add(l);
                 }
+                // The line after one that doesn't wait clears no box, so both show together.
+                if(lines.Count > 1 && lines[lines.Count - 2].DontWait)
+                    lines[lines.Count - 1].ClearBoxes = new int[0];
             }
             return new DialogScript() { Lines = lines.ToArray() };
         }

@@ -50,7 +50,7 @@ namespace Assets.UI
         void Refresh() {
             if(player == null)
                 return;
-            Health.text = player.Health.ToString();
+            Health.text = Mathf.Max(player.Health, 0).ToString();
             ActionPoints.text = player.ActionPoints.ToString();
             var items = player.Inventory.ToArray();
             for(int i = 0; i < Items.Length; i++) {

@@ -183,6 +183,12 @@ namespace CaldeLia.Math {
 			if(tzmax < tmax)
 				tmax = tzmax;
 
+			// the box lies behind the ray's origin
+			if(tmax < 0) {
+				intersection = null;
+				return false;
+			}
+
 			intersection = ray.Origin + ray.Direction * tmin;
 			return true;
 

@@ -135,6 +135,10 @@ namespace CaldeLia.Math.Tests {
 			GeometryData moved = turned * new Matrix4x4f(1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 10, 0, 0, 0, 1);
 			Assert.Equal(new float[] {-1, -1, 9}, moved.Coordinates.Take(3));
 			Assert.Equal(new float[] {0, -1, 0}, moved.Normals.Take(3));
+			// tangents turn with the geometry and are not moved: a quarter turn about z
+			float[] tangent = {0, 1, 0, 0};
+			Assert.Equal(tangent, (Quad() * new Matrix3x3f(0, -1, 0, 1, 0, 0, 0, 0, 1)).Tangents.Take(4));
+			Assert.Equal(tangent, (Quad() * new Matrix4x4f(0, -1, 0, 5, 1, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1)).Tangents.Take(4));
 		}
 
 		static readonly Vector2f[] lshape = {

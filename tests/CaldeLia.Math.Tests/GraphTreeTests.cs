@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using CaldeLia.Math.Data;
 using CaldeLia.Math.Geometry;
 using CaldeLia.Math.Geometry.Materials;
@@ -160,6 +162,38 @@ namespace CaldeLia.Math.Tests {
 			tree.Remove(a);
 			tree.Remove(b);
 			Assert.Equal(new[] {c}, tree.Items);
+		}
+
+		/// <summary>
+		/// runs the action on every second item in one thread and on the others in another, both
+		/// starting at once
+		/// </summary>
+		static void OnTwoThreads(Item[] items, Action<Item> action) {
+			Barrier start = new Barrier(2);
+			Task.WaitAll(Enumerable.Range(0, 2).Select(first => Task.Factory.StartNew(() => {
+				start.SignalAndWait();
+				for(int i = first; i < items.Length; i += 2)
+					action(items[i]);
+			}, TaskCreationOptions.LongRunning)).ToArray());
+		}
+
+		[Fact]
+		public void OctTreeHoldsItemsAtOneSpotAndAddsFromManyThreads() {
+			// more items than the threshold at one spot stay together in one leaf
+			OctTree<Item, Node> tree = new OctTree<Item, Node>(2, i => i.Location);
+			Item[] stacked = Enumerable.Range(0, 4).Select(i => new Item(1, 1, 1)).ToArray();
+			foreach(Item item in stacked)
+				tree.Add(item);
+			Assert.Equal(stacked, tree.GetLeaf(tree.Root, stacked[0].Location).Items);
+			// items added from several threads at once are all kept and each can be removed
+			for(int round = 0; round < 50; round++) {
+				tree = new OctTree<Item, Node>(4, i => i.Location);
+				Item[] items = Enumerable.Range(0, 1001).Select(i => new Item(i % 7, i % 11, i % 13)).ToArray();
+				OnTwoThreads(items, tree.Add);
+				Assert.Equal(items.Length, tree.ItemCount);
+				OnTwoThreads(items, tree.Remove);
+				Assert.Equal(0, tree.ItemCount);
+			}
 		}
 
 		[Fact]

@@ -111,6 +111,7 @@ namespace CaldeLia.Math.Tests {
 		[InlineData(-1, 0.5f, 0.5f, 1, 0, 0, 0, 0.5f, 0.5f)]
 		[InlineData(2, 2, 0.5f, -1, -1, 0, 1, 1, 0.5f)]
 		[InlineData(-1, 2, 0.5f, 1, 0, 0, float.NaN, 0, 0)]
+		[InlineData(2, 0.5f, 0.5f, 1, 0, 0, float.NaN, 0, 0)]
 		public void RayMeetsBox(float ox, float oy, float oz, float dx, float dy, float dz, float hx, float hy, float hz) {
 			AxisAlignedBox box = new AxisAlignedBox(new Vector3f(0, 0, 0), new Vector3f(1, 1, 1));
 			bool hit = Intersection.Intersect(box, new Ray3(new Vector3f(ox, oy, oz), new Vector3f(dx, dy, dz)), out Vector3f point);

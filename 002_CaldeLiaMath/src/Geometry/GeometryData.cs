@@ -134,6 +134,9 @@ namespace CaldeLia.Math.Geometry {
             for(int i = 0; i < geometry.Normals.Length; i += 3) {
                 matrix.MultiplyVector(geometry.Normals, i);
             }
+            for(int i = 0; i < geometry.Tangents.Length; i += 4) {
+                matrix.MultiplyVector(geometry.Tangents, i);
+            }
             return geometry;
         }
 
@@ -149,6 +152,9 @@ namespace CaldeLia.Math.Geometry {
             withouttranslation[12] = withouttranslation[13] = withouttranslation[14] = 0;
             for (int i = 0; i < geometry.Normals.Length; i += 3) {
                 calc.MultiplyVector3(withouttranslation, 0, geometry.Normals, i);
+            }
+            for (int i = 0; i < geometry.Tangents.Length; i += 4) {
+                calc.MultiplyVector3(withouttranslation, 0, geometry.Tangents, i);
             }
             return geometry;
         }

@@ -124,7 +124,8 @@ namespace CaldeLia.Math.Trees {
         /// </summary>
         public IEnumerable<TNode> VisibleNodes(Frustum frustum) {
             lock(changelock)
-                return VisibleNodes(frustum, root);
+                foreach(TNode node in VisibleNodes(frustum, root))
+                    yield return node;
         }
 
         /// <summary>
@@ -152,14 +153,14 @@ namespace CaldeLia.Math.Trees {
             if(changingitemtype)
                 ((IChangingTreeItem) item).ItemChanged += OnItemChanged;
 
-            Vector3f location = locationprovider.Invoke(item);
-            TNode node = GetLeaf(root, location);
-            ItemChangingNode(item, node);
-            node.AddItem(item);
-            OnNodeChanged(node);
+            lock(changelock) {
+                Vector3f location = locationprovider.Invoke(item);
+                TNode node = GetLeaf(root, location);
+                ItemChangingNode(item, node);
+                node.AddItem(item);
+                OnNodeChanged(node);
 
-            if(node.ItemCount > threshold) {
-                lock(changelock) {
+                if(node.ItemCount > threshold) {
                     Split(node);
                     foreach(TNode subnode in node.Nodes.OfType<TNode>())
                         foreach(TItem nodeitem in subnode.Items)
@@ -173,6 +174,9 @@ namespace CaldeLia.Math.Trees {
         }
 
         internal void Split(TNode node) {
+            // items that share one location can't be told apart by splitting
+            if(node.Items.Select(locationprovider).Distinct().Count() < 2)
+                return;
             node.split = true;
             foreach(TItem item in node.Items) {
                 TNode lnode = GetLeaf(node, locationprovider.Invoke(item));

@@ -35,6 +35,8 @@ public class Credits : MonoBehaviour
 		string[] lines = Dialogue.text.Split(new[] { '\n' });
 		foreach (string line in lines)
 		{
+			if (string.IsNullOrWhiteSpace(line))
+				continue;
 			if (line.StartsWith("!SinkBalloon"))
 				StartCoroutine(SinkBalloon());
 			else

@@ -1,7 +1,7 @@
 /*
  * Shows a text banner for a given time and fades its alpha over the final second. Calling Show
- * again while the banner is visible only replaces the text and resets the remaining time, so the
- * running coroutine continues and no second one starts.
+ * again while the banner is visible replaces the text, shows it at full alpha and resets the
+ * remaining time, so the running coroutine continues and no second one starts.
  */
 using System.Collections;
 using TMPro;
@@ -22,8 +22,8 @@ public class FadeBanner : MonoBehaviour
     public void Show(string text,float time) {
         gameObject.SetActive(true);
         banner.text = text;
+        banner.color = new Color(banner.color.r, banner.color.g, banner.color.b, 1);
         if(decay<=0f) {
-            banner.color = new Color(banner.color.r, banner.color.g, banner.color.b, 1);
             decay = time;
             StartCoroutine(FadeOut());
         }

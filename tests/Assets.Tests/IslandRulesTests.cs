@@ -140,6 +140,36 @@ namespace Assets.Tests
 		}
 
 		[Fact]
+		public void SurvivorsAwayFromTheCampKeepTheGameGoing()
+		{
+			Start();
+			Player pilot = Get(PlayerType.Pilot);
+			BoardTile camp = Tiles.Single(t => t.Type == BoardType.Camp);
+			foreach(BoardTile tile in Tiles)
+				tile.FloodChance = 0;
+			camp.FloodLevel = 0;
+			for(ItemType artifact = ItemType.Artifact1; artifact <= ItemType.Artifact4; artifact++)
+				pilot.AddItem(artifact);
+			Player away = island.Players.First(p => p != pilot && TileOf(p) != camp);
+			Player dead = island.Players.Single(p => p != pilot && p != away);
+			foreach(Player player in new[] { away, dead })
+			{
+				player.Health = 0;
+				player.ActionPoints = 0;
+			}
+			// the only survivor holds all artifacts but flies away from the camp: the next day starts
+			Select(PlayerType.Pilot);
+			Click(Tiles.First(t => t != camp && t.FloodLevel <= 0 && Free(t) && !Neighbours(TileOf(pilot)).Contains(t)));
+			Assert.Equal("Game", SceneManager.ActiveSceneName);
+			Assert.Equal("Day 2", Text("Banner"));
+			// a dead player on the camp doesn't stand in for a survivor elsewhere
+			(dead.X, dead.Y, away.Health) = (camp.X, camp.Y, 3);
+			Click(camp);
+			Assert.Equal("Game", SceneManager.ActiveSceneName);
+			Assert.Equal("All surviving players must return to camp to leave the island", Text("Help"));
+		}
+
+		[Fact]
 		public void ReachingTheCampWithAllFourArtifactsWins()
 		{
 			Start();

@@ -122,6 +122,8 @@ namespace Assets.Tests
 		public void EndingPlaysSpeakersSinksBalloonRunsCreditsAndReturnsOnClick()
 		{
 			Load("Ending");
+			// the speakers' lines end with a newline
+			Find<global::Credits>().Dialogue = new TextAsset(Data("Ending.txt") + "\n");
 			Run("wait 5.2");
 			foreach(string[] line in Data("Ending.txt").Split('\n').Where(l => !l.StartsWith("!")).Select(l => l.Split('\t')))
 			{
@@ -154,8 +156,11 @@ namespace Assets.Tests
 			Load("Game");
 			Run("wait 38.5");
 			Assert.InRange(MusicPlayer.Player.Position, 38, 39);
+			// no jump before the loop's end, then on from its start
 			Run("wait 1");
-			Assert.InRange(MusicPlayer.Player.Position, 7, 9);
+			Assert.InRange(MusicPlayer.Player.Position, 39, 40);
+			Run("wait 1");
+			Assert.InRange(MusicPlayer.Player.Position, 8, 9);
 		}
 
 		[Fact]

@@ -77,6 +77,17 @@ namespace Assets.Tests
 		}
 
 		[Fact]
+		public void BannerShownAgainWhileFadingIsFullyVisible()
+		{
+			FadeBanner banner = new GameObject("Banner").AddComponent<FadeBanner>();
+			banner.Show("Day 1", 3);
+			Run("wait 2.5");
+			banner.Show("Day 2", 3);
+			Run("wait 1");
+			Assert.Equal(1, banner.GetComponent<TextMeshProUGUI>().color.a);
+		}
+
+		[Fact]
 		public void DialogueTextScriptShowsBoxesForTheirTimePausesAndSkipsWaiting()
 		{
 			Dialogue dialogue = new GameObject("Dialogue").AddComponent<Dialogue>();
@@ -89,7 +100,8 @@ namespace Assets.Tests
 			}).ToArray();
 			Func<string> shown = () => string.Join("|", dialogue.Boxes.Select(b => b.gameObject.activeSelf ? b.name + ":" + b.Text : "-"));
 
-			dialogue.StartDialogue(new TextAsset("0\t1\tHello\n0.5\n-1\t5\tThere\n2\t1\tEnd"));
+			// a blank line and the closing newline are passed over
+			dialogue.StartDialogue(new TextAsset("0\t1\tHello\n0.5\n-1\t5\tThere\n\n2\t1\tEnd\n"));
 			Run("wait 0.9");
 			Assert.Equal("Box0:Hello|-|-", shown());
 			Assert.True(dialogue.Talking);

@@ -337,7 +337,7 @@ namespace Assets.Board
 
 		bool IsGameFinished()
 			=> Players.Where(p => p.Health > 0).SelectMany(p => p.Inventory.Where(i => i >= ItemType.Artifact1)).Count()
-				== 4 && Players.Count(p => p.Health > 0) == PlayersOnField().Count() + 1;
+				== 4 && Players.Where(p => p.Health > 0).All(p => GetTile(p.X, p.Y).Type == BoardType.Camp);
 
 		// called when a player called an action
 		public void OnActionFinished()
@@ -358,7 +358,7 @@ namespace Assets.Board
 			{
 				if(Players.Where(p=>p.Health>0).SelectMany(p => p.Inventory.Where(i => i >= ItemType.Artifact1)).Count() == 4)
 				{
-					if(Players.Count(p => p.Health > 0) == PlayersOnField().Count() + 1)
+					if(Players.Count(p => p.Health > 0) == PlayersOnField().Count(p => p.Health > 0) + 1)
 						SceneManager.LoadScene("Ending");
 					else
 					{

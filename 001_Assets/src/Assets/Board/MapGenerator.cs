@@ -23,7 +23,7 @@ namespace Assets.Board
 				fieldcounter[field] = 1;
 			}
 			count--;
-			do
+			while (count-- > 0)
 			{
 				Vector2i field = availablefields.RandomItem(fc => 1 - fieldcounter[fc] / 6f, XORShift64.Instance);
 				availablefields.Remove(field);
@@ -37,7 +37,6 @@ namespace Assets.Board
 					fieldcounter[available] = counter + 1;
 				}
 			}
-			while (--count > 0);
 			return map;
 		}
 

@@ -37,6 +37,9 @@ namespace Assets.Title
             List<DialogLine> lines = new List<DialogLine>();
             string[] textlines = text.Split('\n');
             foreach(string line in textlines) {
+                // A blank line, such as the one after a closing newline, holds nothing.
+                if(string.IsNullOrWhiteSpace(line))
+                    continue;
                 // A line with one field is a pause in seconds. Otherwise the fields are box, time
                 // and text, e.g. "1<tab>2.5<tab>Hello" shows Hello in box 1 for 2.5 seconds.
                 string[] parts = line.Split('\t');

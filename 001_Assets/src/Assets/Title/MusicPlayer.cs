@@ -31,9 +31,9 @@ namespace Assets.Title
         void Update() {
             if(looptype < 1)
                 return;
-            // Jumps threshold seconds early and keeps the overshoot: with loopstart 10 and loopend
-            // 60, time 59.2 becomes 10 + (59.2 - 60) = 9.2.
-            if(audiosource.time >= loopend - threshold)
+            // Jumps back once loopend is reached and keeps the overshoot: with loopstart 10 and
+            // loopend 60, time 60.2 becomes 10 + (60.2 - 60) = 10.2.
+            if(audiosource.time >= loopend)
                 audiosource.time = loopstart + (audiosource.time - loopend);
         }
 

@@ -63,12 +63,11 @@ public class ArcActions : MonoBehaviour {
 
     // Update is called once per frame
     void Update() {
-        Vector2 localpoint;
+        Vector2 mousepos;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(Canvas.transform as RectTransform, Input.mousePosition,
-            Canvas.worldCamera, out localpoint);
+            Canvas.worldCamera, out mousepos);
 
-        Vector2 mousepos = new Vector2(localpoint.x, localpoint.y);
-        Vector2 relativepos = mousepos - new Vector2(rect.anchoredPosition.x, rect.anchoredPosition.y);
+        Vector2 relativepos = mousepos - rect.anchoredPosition;
         // Within 50 units of the centre picks the main action, beyond 125 picks nothing, and the
         // ring between is split among the side actions.
         if(relativepos.sqrMagnitude < 50 * 50) {

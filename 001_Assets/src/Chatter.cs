@@ -16,7 +16,7 @@ public class Chatter : MonoBehaviour
     public int NextScript;
 
     void Awake() {
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
     
     // Start is called before the first frame update

@@ -230,8 +230,8 @@ namespace Assets.Board
 				{
 					foreach(Player playeronfield in Players.Where(p => p.X == player.X && p.Y == player.Y))
 						playeronfield.RemoveItem(tile.Item);
-					player.AddItem((ItemType)tile.Item + 5);
-					finder.FindItem(player.transform.position + Vector3.up,(ItemType)tile.Item + 5);
+					player.AddItem(tile.Item + 5);
+					finder.FindItem(player.transform.position + Vector3.up,tile.Item + 5);
 					retval = true;
 					tile.Item = ItemType.Looted;
 
@@ -579,8 +579,8 @@ namespace Assets.Board
 			}
 		}
 
-		public void SelectPlayer(PlayerType player)
-			=> SelectedPlayerIndex = players.IndexOf(p => p != null && p.Type == player);
+		public void SelectPlayer(PlayerType type)
+			=> SelectedPlayerIndex = players.IndexOf(p => p != null && p.Type == type);
 
 		// Give all items of players from their tile to active player
 		public void Loot()
@@ -593,11 +593,11 @@ namespace Assets.Board
 			if(!PlayersOnField().Any(p => p.Inventory.Any(i => i != ItemType.None)))
 				return;
 
-			foreach(Player players in PlayersOnField())
+			foreach(Player playeronfield in PlayersOnField())
 			{
-				foreach(ItemType item in players.Inventory.Where(i => i != ItemType.None))
+				foreach(ItemType item in playeronfield.Inventory.Where(i => i != ItemType.None))
 					player.AddItem(item);
-				players.ClearInventory();
+				playeronfield.ClearInventory();
 			}
 		}
 

@@ -19,7 +19,7 @@ namespace Assets.Board
 
 		public void FindItem(Vector3 position, ItemType item)
 		{
-			if ((int)item <= -1)
+			if (item <= ItemType.None)
 				return;
 
 			Loot template = ItemTemplates[(int)item];

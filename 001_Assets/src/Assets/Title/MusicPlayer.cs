@@ -21,8 +21,6 @@ namespace Assets.Title
         /// </summary>
         int looptype = -1;
 
-        float threshold = 1f;
-
         void Awake() {
             audiosource = GetComponent<AudioSource>();
             DontDestroyOnLoad(gameObject);

@@ -40,7 +40,7 @@ namespace Assets.Board.IslandTiles
 					return;
 
 				floodLevel = value;
-				targetheight = GetFloodLevel();
+				targetheight = GetFloodHeight();
 				if (!isanimating)
 				{
 					isanimating = true;
@@ -63,7 +63,7 @@ namespace Assets.Board.IslandTiles
 			}
 		}
 
-		float GetFloodLevel()
+		float GetFloodHeight()
 		{
 			return -Math.Max(FloodLevel, 0) * 0.06f;
 		}

@@ -14,7 +14,7 @@ namespace CaldeLia.Math {
 			public float f;
 
 			[FieldOffset(0)]
-			public int tmp;
+			public int i;
 		}
 
 		/// <summary>
@@ -28,11 +28,11 @@ namespace CaldeLia.Math {
 
 			FloatIntUnion u;
 
-			u.tmp = 0;
+			u.i = 0;
 			u.f = value;
-			u.tmp -= 1 << 23;
-			u.tmp >>= 1;
-			u.tmp += 1 << 29;
+			u.i -= 1 << 23;
+			u.i >>= 1;
+			u.i += 1 << 29;
 
 			return u.f;
 		}
@@ -48,10 +48,10 @@ namespace CaldeLia.Math {
 
 			FloatIntUnion u;
 
-			u.tmp = 0;
+			u.i = 0;
 			float xhalf = 0.5f * value;
 			u.f = value;
-			u.tmp = 0x5f375a86 - (u.tmp >> 1);
+			u.i = 0x5f375a86 - (u.i >> 1);
 			u.f = u.f * (1.5f - xhalf * u.f * u.f);
 			return u.f * value;
 		}

@@ -348,13 +348,13 @@ namespace CaldeLia.Math {
 		/// <summary>
 		/// round to nearest integer
 		/// </summary>
-		/// <param name="max">value to round to nearest integer</param>
+		/// <param name="value">value to round to nearest integer</param>
 		/// <returns>nearest integer value</returns>
-		public static float Round(float max) {
-			float fraction = AbsoluteModulo(max, 1);
+		public static float Round(float value) {
+			float fraction = AbsoluteModulo(value, 1);
 			if(fraction < 0.5f)
-				return max - fraction;
-			return max + (1 - fraction);
+				return value - fraction;
+			return value + (1 - fraction);
 		}
 
 		/// <summary>

@@ -25,23 +25,23 @@ namespace CaldeLia.Math.Data {
     /// Computes target = lhs × rhs. target must not overlap lhs or rhs, because later entries read
     /// input values that earlier writes would already have replaced.
     /// </summary>
-    public static void Multiply(float[] lhs,int lhsoffet,float[] rhs,int rhsoffset,float[] target,int targetoffset) {
-      target[targetoffset+ 0]=lhs[lhsoffet+ 0]*rhs[rhsoffset+0]+lhs[lhsoffet+ 4]*rhs[rhsoffset+1]+lhs[lhsoffet+ 8]*rhs[rhsoffset+ 2]+lhs[lhsoffet+12]*rhs[rhsoffset+ 3];
-      target[targetoffset+ 1]=lhs[lhsoffet+ 1]*rhs[rhsoffset+0]+lhs[lhsoffet+ 5]*rhs[rhsoffset+1]+lhs[lhsoffet+ 9]*rhs[rhsoffset+ 2]+lhs[lhsoffet+13]*rhs[rhsoffset+ 3];
-      target[targetoffset+ 2]=lhs[lhsoffet+ 2]*rhs[rhsoffset+0]+lhs[lhsoffet+ 6]*rhs[rhsoffset+1]+lhs[lhsoffet+10]*rhs[rhsoffset+ 2]+lhs[lhsoffet+14]*rhs[rhsoffset+ 3];
-      target[targetoffset+ 3]=lhs[lhsoffet+ 3]*rhs[rhsoffset+0]+lhs[lhsoffet+ 7]*rhs[rhsoffset+1]+lhs[lhsoffet+11]*rhs[rhsoffset+ 2]+lhs[lhsoffet+15]*rhs[rhsoffset+ 3];
-      target[targetoffset+ 4]=lhs[lhsoffet+ 0]*rhs[rhsoffset+4]+lhs[lhsoffet+ 4]*rhs[rhsoffset+5]+lhs[lhsoffet+ 8]*rhs[rhsoffset+ 6]+lhs[lhsoffet+12]*rhs[rhsoffset+ 7];
-      target[targetoffset+ 5]=lhs[lhsoffet+ 1]*rhs[rhsoffset+4]+lhs[lhsoffet+ 5]*rhs[rhsoffset+5]+lhs[lhsoffet+ 9]*rhs[rhsoffset+ 6]+lhs[lhsoffet+13]*rhs[rhsoffset+ 7];
-      target[targetoffset+ 6]=lhs[lhsoffet+ 2]*rhs[rhsoffset+4]+lhs[lhsoffet+ 6]*rhs[rhsoffset+5]+lhs[lhsoffet+10]*rhs[rhsoffset+ 6]+lhs[lhsoffet+14]*rhs[rhsoffset+ 7];
-      target[targetoffset+ 7]=lhs[lhsoffet+ 3]*rhs[rhsoffset+4]+lhs[lhsoffet+ 7]*rhs[rhsoffset+5]+lhs[lhsoffet+11]*rhs[rhsoffset+ 6]+lhs[lhsoffet+15]*rhs[rhsoffset+ 7];
-      target[targetoffset+ 8]=lhs[lhsoffet+ 0]*rhs[rhsoffset+8]+lhs[lhsoffet+ 4]*rhs[rhsoffset+9]+lhs[lhsoffet+ 8]*rhs[rhsoffset+10]+lhs[lhsoffet+12]*rhs[rhsoffset+11];
-      target[targetoffset+ 9]=lhs[lhsoffet+ 1]*rhs[rhsoffset+8]+lhs[lhsoffet+ 5]*rhs[rhsoffset+9]+lhs[lhsoffet+ 9]*rhs[rhsoffset+10]+lhs[lhsoffet+13]*rhs[rhsoffset+11];
-      target[targetoffset+10]=lhs[lhsoffet+ 2]*rhs[rhsoffset+8]+lhs[lhsoffet+ 6]*rhs[rhsoffset+9]+lhs[lhsoffet+10]*rhs[rhsoffset+10]+lhs[lhsoffet+14]*rhs[rhsoffset+11];
-      target[targetoffset+11]=lhs[lhsoffet+ 3]*rhs[rhsoffset+8]+lhs[lhsoffet+ 7]*rhs[rhsoffset+9]+lhs[lhsoffet+11]*rhs[rhsoffset+10]+lhs[lhsoffet+15]*rhs[rhsoffset+11];
-      target[targetoffset+12]=lhs[lhsoffet+ 0]*rhs[rhsoffset+12]+lhs[lhsoffet+ 4]*rhs[rhsoffset+13]+lhs[lhsoffet+ 8]*rhs[rhsoffset+14]+lhs[lhsoffet+12]*rhs[rhsoffset+15];
-      target[targetoffset+13]=lhs[lhsoffet+ 1]*rhs[rhsoffset+12]+lhs[lhsoffet+ 5]*rhs[rhsoffset+13]+lhs[lhsoffet+ 9]*rhs[rhsoffset+14]+lhs[lhsoffet+13]*rhs[rhsoffset+15];
-      target[targetoffset+14]=lhs[lhsoffet+ 2]*rhs[rhsoffset+12]+lhs[lhsoffet+ 6]*rhs[rhsoffset+13]+lhs[lhsoffet+10]*rhs[rhsoffset+14]+lhs[lhsoffet+14]*rhs[rhsoffset+15];
-      target[targetoffset+15]=lhs[lhsoffet+ 3]*rhs[rhsoffset+12]+lhs[lhsoffet+ 7]*rhs[rhsoffset+13]+lhs[lhsoffet+11]*rhs[rhsoffset+14]+lhs[lhsoffet+15]*rhs[rhsoffset+15];
+    public static void Multiply(float[] lhs,int lhsoffset,float[] rhs,int rhsoffset,float[] target,int targetoffset) {
+      target[targetoffset+ 0]=lhs[lhsoffset+ 0]*rhs[rhsoffset+0]+lhs[lhsoffset+ 4]*rhs[rhsoffset+1]+lhs[lhsoffset+ 8]*rhs[rhsoffset+ 2]+lhs[lhsoffset+12]*rhs[rhsoffset+ 3];
+      target[targetoffset+ 1]=lhs[lhsoffset+ 1]*rhs[rhsoffset+0]+lhs[lhsoffset+ 5]*rhs[rhsoffset+1]+lhs[lhsoffset+ 9]*rhs[rhsoffset+ 2]+lhs[lhsoffset+13]*rhs[rhsoffset+ 3];
+      target[targetoffset+ 2]=lhs[lhsoffset+ 2]*rhs[rhsoffset+0]+lhs[lhsoffset+ 6]*rhs[rhsoffset+1]+lhs[lhsoffset+10]*rhs[rhsoffset+ 2]+lhs[lhsoffset+14]*rhs[rhsoffset+ 3];
+      target[targetoffset+ 3]=lhs[lhsoffset+ 3]*rhs[rhsoffset+0]+lhs[lhsoffset+ 7]*rhs[rhsoffset+1]+lhs[lhsoffset+11]*rhs[rhsoffset+ 2]+lhs[lhsoffset+15]*rhs[rhsoffset+ 3];
+      target[targetoffset+ 4]=lhs[lhsoffset+ 0]*rhs[rhsoffset+4]+lhs[lhsoffset+ 4]*rhs[rhsoffset+5]+lhs[lhsoffset+ 8]*rhs[rhsoffset+ 6]+lhs[lhsoffset+12]*rhs[rhsoffset+ 7];
+      target[targetoffset+ 5]=lhs[lhsoffset+ 1]*rhs[rhsoffset+4]+lhs[lhsoffset+ 5]*rhs[rhsoffset+5]+lhs[lhsoffset+ 9]*rhs[rhsoffset+ 6]+lhs[lhsoffset+13]*rhs[rhsoffset+ 7];
+      target[targetoffset+ 6]=lhs[lhsoffset+ 2]*rhs[rhsoffset+4]+lhs[lhsoffset+ 6]*rhs[rhsoffset+5]+lhs[lhsoffset+10]*rhs[rhsoffset+ 6]+lhs[lhsoffset+14]*rhs[rhsoffset+ 7];
+      target[targetoffset+ 7]=lhs[lhsoffset+ 3]*rhs[rhsoffset+4]+lhs[lhsoffset+ 7]*rhs[rhsoffset+5]+lhs[lhsoffset+11]*rhs[rhsoffset+ 6]+lhs[lhsoffset+15]*rhs[rhsoffset+ 7];
+      target[targetoffset+ 8]=lhs[lhsoffset+ 0]*rhs[rhsoffset+8]+lhs[lhsoffset+ 4]*rhs[rhsoffset+9]+lhs[lhsoffset+ 8]*rhs[rhsoffset+10]+lhs[lhsoffset+12]*rhs[rhsoffset+11];
+      target[targetoffset+ 9]=lhs[lhsoffset+ 1]*rhs[rhsoffset+8]+lhs[lhsoffset+ 5]*rhs[rhsoffset+9]+lhs[lhsoffset+ 9]*rhs[rhsoffset+10]+lhs[lhsoffset+13]*rhs[rhsoffset+11];
+      target[targetoffset+10]=lhs[lhsoffset+ 2]*rhs[rhsoffset+8]+lhs[lhsoffset+ 6]*rhs[rhsoffset+9]+lhs[lhsoffset+10]*rhs[rhsoffset+10]+lhs[lhsoffset+14]*rhs[rhsoffset+11];
+      target[targetoffset+11]=lhs[lhsoffset+ 3]*rhs[rhsoffset+8]+lhs[lhsoffset+ 7]*rhs[rhsoffset+9]+lhs[lhsoffset+11]*rhs[rhsoffset+10]+lhs[lhsoffset+15]*rhs[rhsoffset+11];
+      target[targetoffset+12]=lhs[lhsoffset+ 0]*rhs[rhsoffset+12]+lhs[lhsoffset+ 4]*rhs[rhsoffset+13]+lhs[lhsoffset+ 8]*rhs[rhsoffset+14]+lhs[lhsoffset+12]*rhs[rhsoffset+15];
+      target[targetoffset+13]=lhs[lhsoffset+ 1]*rhs[rhsoffset+12]+lhs[lhsoffset+ 5]*rhs[rhsoffset+13]+lhs[lhsoffset+ 9]*rhs[rhsoffset+14]+lhs[lhsoffset+13]*rhs[rhsoffset+15];
+      target[targetoffset+14]=lhs[lhsoffset+ 2]*rhs[rhsoffset+12]+lhs[lhsoffset+ 6]*rhs[rhsoffset+13]+lhs[lhsoffset+10]*rhs[rhsoffset+14]+lhs[lhsoffset+14]*rhs[rhsoffset+15];
+      target[targetoffset+15]=lhs[lhsoffset+ 3]*rhs[rhsoffset+12]+lhs[lhsoffset+ 7]*rhs[rhsoffset+13]+lhs[lhsoffset+11]*rhs[rhsoffset+14]+lhs[lhsoffset+15]*rhs[rhsoffset+15];
     }
 
     /// <summary>

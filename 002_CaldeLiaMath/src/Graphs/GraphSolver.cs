@@ -87,26 +87,26 @@ namespace CaldeLia.Math.Graphs {
 
             Stack<SolutionNode<T>> nodes = new Stack<SolutionNode<T>>();
 
-            SolutionNode<T> results;
+            SolutionNode<T> result;
 
             if(!path.ContainsKey(target)) {
-                results = path.Values.First();
-                double closestdistance = results.Node.EstimateDistance(target.Data);
+                result = path.Values.First();
+                double closestdistance = result.Node.EstimateDistance(target.Data);
                 foreach(SolutionNode<T> node in path.Values) {
                     double distance = node.Node.EstimateDistance(target.Data);
                     if(distance < closestdistance) {
-                        results = node;
+                        result = node;
                         closestdistance = distance;
                     }
                 }
             }
             else
-                results = path[target];
+                result = path[target];
 
-            nodes.Push(results);
-            while(results.Distance > 0) {
-                results = results.Previous;
-                nodes.Push(results);
+            nodes.Push(result);
+            while(result.Distance > 0) {
+                result = result.Previous;
+                nodes.Push(result);
             }
 
             return new Solution<T>(path.ContainsKey(target), nodes.Select(s => s.Node.Data).ToArray());

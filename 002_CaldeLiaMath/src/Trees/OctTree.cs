@@ -25,10 +25,10 @@ namespace CaldeLia.Math.Trees {
 
         public event Action<OctTree<TItem,TNode>, TNode> NodeChanged;
 
-        public void OnNodeChanged(TNode arg2) {
+        public void OnNodeChanged(TNode node) {
             Action<OctTree<TItem, TNode>, TNode> handler = NodeChanged;
             if(handler!=null)
-                handler(this, arg2);
+                handler(this, node);
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace CaldeLia.Math.Trees {
             if(nodecreator!=null)
                 this.nodecreator = nodecreator;
             else {
-                this.nodecreator=(node, vector3, arg3) => (TNode)Activator.CreateInstance(typeof(TNode), node, vector3, arg3);
+                this.nodecreator=(parent, center, size) => (TNode)Activator.CreateInstance(typeof(TNode), parent, center, size);
             }
             root = this.nodecreator(null, Vector3f.Zero, new Vector3f(float.MaxValue * 0.5f, float.MaxValue * 0.5f, float.MaxValue * 0.5f));
         }
@@ -194,13 +194,12 @@ namespace CaldeLia.Math.Trees {
         public TNode GetLeaf(TNode searchroot, Vector3f location) {
             TNode node = searchroot;
             while(node.split) {
-                TNode subnode = node;
-                int index = GetIndex(subnode.Center, location);
-                if(subnode.Nodes[index]==null) {
-                    Vector3f halfsize = subnode.Size*0.5f;
-                    subnode.Nodes[index] = nodecreator(subnode, subnode.Center + GetOffset(halfsize, index), halfsize);
+                int index = GetIndex(node.Center, location);
+                if(node.Nodes[index]==null) {
+                    Vector3f halfsize = node.Size*0.5f;
+                    node.Nodes[index] = nodecreator(node, node.Center + GetOffset(halfsize, index), halfsize);
                 }
-                node = (TNode)subnode.Nodes[index];
+                node = (TNode)node.Nodes[index];
             }
             return node;
         }
